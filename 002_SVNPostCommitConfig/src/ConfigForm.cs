@@ -560,7 +560,7 @@ namespace SVNPostCommitConfig
             if (result == DialogResult.OK)
             {
                 _rPath = folderDialog.SelectedPath;
-                String[] folders =_rPath.Split('\\');
+                String[] folders =_rPath.Split('\\', '/');
                 // Name and URL are always derived from the path and overwrite anything typed into
                 // the URL box.
                 _rName = folders.GetValue(folders.Length - 1).ToString();
