@@ -87,6 +87,8 @@ namespace Tests
             string repo = Svn.CreateRepo();
             string name = Path.GetFileName(repo);
             XConfig record = Record(name, repo);
+            // Space, & and % must reach the program as one argument.
+            record.password = "se cret&50%";
             XConfigList.GetConfigList();
             XConfigList.InsertConfig(record);
             try
@@ -104,7 +106,7 @@ namespace Tests
                 }
                 string bat = Path.Combine(repo, "hooks", "post-commit.bat");
                 string exe = Path.GetDirectoryName(typeof(ConfigForm).Assembly.Location) + "\\SVNPostCommit.exe";
-                Assert.Equal(string.Format("{0} user secret file://{1} \"{2}\" \"{3}\" {4}", exe, repo, record.destFolder, Svn.Stubs, name),
+                Assert.Equal(string.Format("\"{0}\" \"user\" \"se cret&50%%\" \"file://{1}\" \"{2}\" \"{3}\" \"{4}\"", exe, repo, record.destFolder, Svn.Stubs, name),
                              File.ReadAllText(bat));
                 Assert.Equal(bat, XConfigList.GetConfig(name).batFile);
 
@@ -117,6 +119,48 @@ namespace Tests
             {
                 XConfigList.DeleteConfig(name);
             }
+        }
+
+        [Fact]
+        public void DeleteRemovesTheRecordAndItsHookFileWithNoWarning()
+        {
+            string repo = Svn.CreateRepo();
+            string bat = Path.Combine(repo, "hooks", "post-commit.bat");
+            File.WriteAllText(bat, "");
+            XConfig withHook = Record("del" + Guid.NewGuid().ToString("N"), repo);
+            withHook.batFile = bat;
+            XConfig withoutHook = Record("del" + Guid.NewGuid().ToString("N"), repo);
+            XConfigList.GetConfigList();
+            XConfigList.InsertConfig(withHook);
+            XConfigList.InsertConfig(withoutHook);
+
+            // Each message box is answered with its first button (Yes) and its caption kept.
+            var captions = new List<string>();
+            using (var form = new ConfigForm())
+            using (var answer = new Timer { Interval = 50 })
+            {
+                answer.Tick += delegate
+                {
+                    foreach (Form box in Application.OpenForms)
+                        if (box != form)
+                        {
+                            captions.Add(box.Text);
+                            foreach (Control button in box.Controls)
+                                if (button is Button) { ((Button)button).PerformClick(); break; }
+                            return;
+                        }
+                };
+                answer.Start();
+                form.Show();
+                foreach (XConfig record in new[] { withHook, withoutHook })
+                {
+                    Call(form, "loadData", record.repoName);
+                    Call(form, "DeleteData");
+                    Assert.Null(XConfigList.GetConfig(record.repoName));
+                }
+            }
+            Assert.False(File.Exists(bat));
+            Assert.Equal(new[] { "[Confirmation]", "[Confirmation]" }, captions);
         }
 
         [Fact]

@@ -39,6 +39,10 @@ namespace Tests
             PostCommit(args);
             Assert.True(File.Exists(Path.Combine(dest, "b.txt")));
             Assert.Contains("Updated to revision 2.", Log(name));
+
+            // svn's error lines reach the log too.
+            PostCommit(string.Format("user secret file://{0}-missing \"{1}\" \"{2}\" {3}", repo, Svn.NewFolder(), Svn.Stubs, name));
+            Assert.Contains("svn: E", Log(name));
         }
 
         [Fact]

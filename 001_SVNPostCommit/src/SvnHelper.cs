@@ -69,13 +69,16 @@ namespace SVNPostCommit
             proc.Start();
 
             string output;
-            // Only stdout is read; stderr is redirected but never drained, so svn errors do not
-            // reach the log and a full error pipe could stall the child.
+            // stderr is drained while stdout is read, so a full error pipe cannot stall the child;
+            // its lines are logged after the output lines.
+            var errors = proc.StandardError.ReadToEndAsync();
             while ((output = proc.StandardOutput.ReadLine()) != null)
             {
                 // Each output line is written with its own timestamp to logs/<repoName>.log.
                 WriteLogLine(repoName, output);
             }
+            foreach (string error in errors.Result.Split(new[] { "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries))
+                WriteLogLine(repoName, error);
 
             //close the process to release its resources.
             proc.Close();

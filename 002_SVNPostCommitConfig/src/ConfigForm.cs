@@ -772,14 +772,22 @@ namespace SVNPostCommitConfig
 
         private void Equal_Var()
         {
-            _rName = txtRepoName.Text;
-            _rPath = txtRepoPath.Text;
+            _rName = ReadOnlyText(txtRepoName);
+            _rPath = ReadOnlyText(txtRepoPath);
             _rURL  = txtRepoURL.Text;
-            _dFolder = txtDestFolder.Text;
-            _sLoc = txtSVNLoc.Text;
+            _dFolder = ReadOnlyText(txtDestFolder);
+            _sLoc = ReadOnlyText(txtSVNLoc);
             _uname = txtUserName.Text;
             _passwd = txtPassword.Text;
             _bFile = txtBatFile.Text;
+        }
+
+        /// <summary>
+        /// The text of a read-only box, less the red hint that its KeyPress handler shows.
+        /// </summary>
+        private static string ReadOnlyText(TextBox box)
+        {
+            return box.Text == "It's read-only!" ? String.Empty : box.Text;
         }
         #endregion
 
@@ -805,12 +813,15 @@ namespace SVNPostCommitConfig
                     XConfig SSD = XConfigList.GetConfig(_reponame);
                     XConfigList.DeleteConfig(_reponame);
 
-                    // If the record is not found, SSD is null and this line throws. The record
-                    // itself is removed before the hook file, so a failure while deleting the file
-                    // leaves the record already gone.
-                    FileInfo fBat = new FileInfo(SSD.batFile);
-                    if (fBat.Exists)
-                        fBat.Delete();
+                    // A record with no hook file made has an empty batFile, and there is nothing to
+                    // delete. The record itself is removed before the hook file, so a failure while
+                    // deleting the file leaves the record already gone.
+                    if (!String.IsNullOrEmpty(SSD.batFile))
+                    {
+                        FileInfo fBat = new FileInfo(SSD.batFile);
+                        if (fBat.Exists)
+                            fBat.Delete();
+                    }
 
                     bResult = true;
                 }
@@ -921,26 +932,25 @@ namespace SVNPostCommitConfig
 
         private void MakeBatFile()
         {
-            // Reads the stored record by name, not the text boxes, so a hook can only be written
-            // for a record already saved. Unsaved edits to the checked fields do not affect this
-            // test.
+            // Pulls the current box values into the fields, so the command line is built from what
+            // is on screen. The record is read by name, not the text boxes, so a hook can only be
+            // written for a record already saved.
+            Equal_Var();
             SDA = XConfigList.GetConfig(_rName);
 
-            // Every value that goes into the hook command must be non-empty, otherwise the
-            // positional arguments would shift. repoPath is not checked here; the hooks folder
-            // test below covers it.
+            // Every value that goes into the hook command must be non-empty, both in the stored
+            // record and on screen, otherwise the hook would pass an empty argument. repoPath is
+            // not checked here; the hooks folder test below covers it.
             if (SDA != null && !String.IsNullOrEmpty(SDA.repoURL) && !String.IsNullOrEmpty(SDA.username)
                 && !String.IsNullOrEmpty(SDA.password) && !String.IsNullOrEmpty(SDA.destFolder)
-                && !String.IsNullOrEmpty(SDA.svnLoc))
+                && !String.IsNullOrEmpty(SDA.svnLoc)
+                && !String.IsNullOrEmpty(_rURL) && !String.IsNullOrEmpty(_uname)
+                && !String.IsNullOrEmpty(_passwd) && !String.IsNullOrEmpty(_dFolder)
+                && !String.IsNullOrEmpty(_sLoc))
             { 
                 DirectoryInfo dInfo = new DirectoryInfo(SDA.repoPath + @"\hooks");
                 if (dInfo.Exists)
                 {
-                    // Pulls the current box values into the fields, so the command line is built
-                    // from what is on screen. The checks above were made on the stored record,
-                    // which may differ.
-                    Equal_Var();
-
                     FileInfo fInfo = new FileInfo(dInfo.FullName + @"\post-commit.bat");
                     // CreateText overwrites any existing post-commit.bat. The writer is not inside
                     // a using block, so an exception before Close leaves the file open.
@@ -955,7 +965,9 @@ namespace SVNPostCommitConfig
                     String dir = Path.GetDirectoryName(path);
                     String autoPath = dir + @"\SVNPostCommit.exe";
                     Char q = Convert.ToChar(34);
-                    String arg = String.Format("{0} {1} {2} {3} {7}{4}{7} {7}{5}{7} {6}", autoPath, _uname, _passwd, _rURL, _dFolder, _sLoc, _rName, q);
+                    // Every value is quoted so that spaces and & stay in one argument, and % is
+                    // doubled because the batch shell expands it even inside quotes.
+                    String arg = String.Format("{7}{0}{7} {7}{1}{7} {7}{2}{7} {7}{3}{7} {7}{4}{7} {7}{5}{7} {7}{6}{7}", autoPath, _uname, _passwd, _rURL, _dFolder, _sLoc, _rName, q).Replace("%", "%%");
 
                     sWrite.Write(arg);
                     sWrite.Close();

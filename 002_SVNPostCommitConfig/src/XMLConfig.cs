@@ -75,9 +75,9 @@ namespace SVNPostCommitConfig
 
         public static DataView SelectAll()
         {
-            // Clear first so re-reading the file replaces the rows instead of adding a second
-            // copy.
-            ds.Clear();
+            // Reset first so re-reading the file replaces the table and its rows; ReadSchema
+            // throws when the table is already in the DataSet.
+            ds.Reset();
             ds.ReadXml(Application.StartupPath + "\\Config.xml", XmlReadMode.ReadSchema);
             // Insert, Update, Delete and Select all work through dv, so SelectAll must run before
             // them; the initial view has no table.
