@@ -964,7 +964,7 @@ namespace SVNPostCommitConfig
                     String path = Assembly.GetCallingAssembly().Location;
                     String dir = Path.GetDirectoryName(path);
                     String autoPath = dir + @"\SVNPostCommit.exe";
-                    Char q = Convert.ToChar(34);
+                    Char q = '"';
                     // Every value is quoted so that spaces and & stay in one argument, and % is
                     // doubled because the batch shell expands it even inside quotes.
                     String arg = String.Format("{7}{0}{7} {7}{1}{7} {7}{2}{7} {7}{3}{7} {7}{4}{7} {7}{5}{7} {7}{6}{7}", autoPath, _uname, _passwd, _rURL, _dFolder, _sLoc, _rName, q).Replace("%", "%%");
