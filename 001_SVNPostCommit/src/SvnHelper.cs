@@ -110,21 +110,18 @@ namespace SVNPostCommit
             if (repoUrl == null)
                 throw new ArgumentNullException("repoURL");
 
-            string command = string.Empty;
-
             // Both credentials are required even for update.
             if (String.IsNullOrEmpty(username) || String.IsNullOrEmpty(password))
                 throw new ArgumentNullException("username or password required");
 
             // Leading space and command word come first; credentials appear in the child's command
             // line.
-            command = string.Format(" {0} --ignore-externals --username {1} --password {2} {3} {4}",
+            return string.Format(" {0} --ignore-externals --username {1} --password {2} {3} {4}",
                                             commandType,
                                             QuoteArgument(username),
                                             QuoteArgument(password),
                                             QuoteArgument(repoUrl),
                                             QuoteArgument(destFolder));
-            return command;
         }
 
         /// <summary>

@@ -563,7 +563,7 @@ namespace SVNPostCommitConfig
                 String[] folders =_rPath.Split('\\', '/');
                 // Name and URL are always derived from the path and overwrite anything typed into
                 // the URL box.
-                _rName = folders.GetValue(folders.Length - 1).ToString();
+                _rName = folders[folders.Length - 1];
                 _rURL = String.Format("http://localhost/REPOS/{0}", _rName);
 
                 Equal_Form();
@@ -809,9 +809,8 @@ namespace SVNPostCommitConfig
                 DialogResult result = MessageBox.Show("Are sure want to delete this record no : " + _rName + " ?", "[Confirmation]", MessageBoxButtons.YesNo);
                 if (result == DialogResult.Yes)
                 {
-                    String _reponame = _rName;
-                    XConfig SSD = XConfigList.GetConfig(_reponame);
-                    XConfigList.DeleteConfig(_reponame);
+                    XConfig SSD = XConfigList.GetConfig(_rName);
+                    XConfigList.DeleteConfig(_rName);
 
                     // A record with no hook file made has an empty batFile, and there is nothing to
                     // delete. The record itself is removed before the hook file, so a failure while

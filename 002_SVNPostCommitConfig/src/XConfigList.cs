@@ -16,8 +16,7 @@ namespace SVNPostCommitConfig
         public static XConfig GetConfig(string repoName)
         {
 
-            System.Data.DataRow row = null;
-            row = XMLConfig.Select(repoName);
+            System.Data.DataRow row = XMLConfig.Select(repoName);
 
             XConfig record = null;
 
