@@ -13,7 +13,7 @@ namespace SVNPostCommitConfig
         private string strExp;
         private string strAction;
         private bool bResult;
-        private XConfig SDA;
+        private XConfig config;
 
         private string _rName = String.Empty;
         private string _rPath = String.Empty;
@@ -704,18 +704,18 @@ namespace SVNPostCommitConfig
         /// </summary>
         private void loadData(String item)
         {
-            SDA = XConfigList.GetConfig(item);
+            config = XConfigList.GetConfig(item);
 
-            if (SDA != null)
+            if (config != null)
             {
-                _rName = SDA.repoName;
-                _rPath = SDA.repoPath;
-                _rURL = SDA.repoURL;
-                _dFolder = SDA.destFolder;
-                _sLoc = SDA.svnLoc;
-                _uname = SDA.username;
-                _passwd = SDA.password;
-                _bFile = SDA.batFile;
+                _rName = config.repoName;
+                _rPath = config.repoPath;
+                _rURL = config.repoURL;
+                _dFolder = config.destFolder;
+                _sLoc = config.svnLoc;
+                _uname = config.username;
+                _passwd = config.password;
+                _bFile = config.batFile;
             }
         }
 
@@ -726,9 +726,9 @@ namespace SVNPostCommitConfig
         /// </summary>
         private void IsAlreadyExist()
         {
-            SDA = XConfigList.GetConfig(_rName);
+            config = XConfigList.GetConfig(_rName);
 
-            if (SDA != null)
+            if (config != null)
                 strAction = "update";
             else
                 strAction = "insert";
@@ -809,15 +809,15 @@ namespace SVNPostCommitConfig
                 DialogResult result = MessageBox.Show("Are sure want to delete this record no : " + _rName + " ?", "[Confirmation]", MessageBoxButtons.YesNo);
                 if (result == DialogResult.Yes)
                 {
-                    XConfig SSD = XConfigList.GetConfig(_rName);
+                    XConfig deleted = XConfigList.GetConfig(_rName);
                     XConfigList.DeleteConfig(_rName);
 
                     // A record with no hook file made has an empty batFile, and there is nothing to
                     // delete. The record itself is removed before the hook file, so a failure while
                     // deleting the file leaves the record already gone.
-                    if (!String.IsNullOrEmpty(SSD.batFile))
+                    if (!String.IsNullOrEmpty(deleted.batFile))
                     {
-                        FileInfo fBat = new FileInfo(SSD.batFile);
+                        FileInfo fBat = new FileInfo(deleted.batFile);
                         if (fBat.Exists)
                             fBat.Delete();
                     }
@@ -885,44 +885,44 @@ namespace SVNPostCommitConfig
         /// </summary>
         private void SaveOrUpdateAction()
         {
-            SDA = new XConfig();
-            SDA.repoName = _rName;
-            SDA.repoPath = _rPath;
-            SDA.repoURL = _rURL;
-            SDA.destFolder = _dFolder;
-            SDA.svnLoc = _sLoc;
-            SDA.username = _uname;
-            SDA.password = _passwd;
-            SDA.batFile = _bFile;
+            config = new XConfig();
+            config.repoName = _rName;
+            config.repoPath = _rPath;
+            config.repoURL = _rURL;
+            config.destFolder = _dFolder;
+            config.svnLoc = _sLoc;
+            config.username = _uname;
+            config.password = _passwd;
+            config.batFile = _bFile;
 
             if (strAction.Equals("insert"))
             {
                 try
                 {
-                    XConfigList.InsertConfig(SDA);
+                    XConfigList.InsertConfig(config);
 
                     bResult = true;
-                    strExp = "Record " + SDA.repoName + " successfully insert to datasource";
+                    strExp = "Record " + config.repoName + " successfully insert to datasource";
                 }
                 catch (Exception e)
                 {
                     bResult = false;
-                    strExp = "Record " + SDA.repoName + " failed insert to datasource\n Message : " + e.Message;
+                    strExp = "Record " + config.repoName + " failed insert to datasource\n Message : " + e.Message;
                 }
             }
             else
             {
                 try
                 {
-                    XConfigList.UpdateConfig(SDA);
+                    XConfigList.UpdateConfig(config);
 
                     bResult = true;
-                    strExp = "Record " + SDA.repoName + " successfully update to datasource";
+                    strExp = "Record " + config.repoName + " successfully update to datasource";
                 }
                 catch (Exception e)
                 {
                     bResult = false;
-                    strExp = "Record " + SDA.repoName + " failed update to datasource\n Message : " + e.Message;
+                    strExp = "Record " + config.repoName + " failed update to datasource\n Message : " + e.Message;
                 }
             }
 
@@ -935,19 +935,19 @@ namespace SVNPostCommitConfig
             // is on screen. The record is read by name, not the text boxes, so a hook can only be
             // written for a record already saved.
             Equal_Var();
-            SDA = XConfigList.GetConfig(_rName);
+            config = XConfigList.GetConfig(_rName);
 
             // Every value that goes into the hook command must be non-empty, both in the stored
             // record and on screen, otherwise the hook would pass an empty argument. repoPath is
             // not checked here; the hooks folder test below covers it.
-            if (SDA != null && !String.IsNullOrEmpty(SDA.repoURL) && !String.IsNullOrEmpty(SDA.username)
-                && !String.IsNullOrEmpty(SDA.password) && !String.IsNullOrEmpty(SDA.destFolder)
-                && !String.IsNullOrEmpty(SDA.svnLoc)
+            if (config != null && !String.IsNullOrEmpty(config.repoURL) && !String.IsNullOrEmpty(config.username)
+                && !String.IsNullOrEmpty(config.password) && !String.IsNullOrEmpty(config.destFolder)
+                && !String.IsNullOrEmpty(config.svnLoc)
                 && !String.IsNullOrEmpty(_rURL) && !String.IsNullOrEmpty(_uname)
                 && !String.IsNullOrEmpty(_passwd) && !String.IsNullOrEmpty(_dFolder)
                 && !String.IsNullOrEmpty(_sLoc))
             { 
-                DirectoryInfo dInfo = new DirectoryInfo(SDA.repoPath + @"\hooks");
+                DirectoryInfo dInfo = new DirectoryInfo(config.repoPath + @"\hooks");
                 if (dInfo.Exists)
                 {
                     FileInfo fInfo = new FileInfo(dInfo.FullName + @"\post-commit.bat");
